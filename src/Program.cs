@@ -22,7 +22,7 @@ namespace gitPreCommit {
 
             // Throws IndexOutOfRangeException if ngq.xml is absent.
             FileInfo[] ngq = dirInfo.GetFiles("ngq.xml");
-            File.WriteAllText(ngq[0].FullName, Regex.Replace(File.ReadAllText(ngq[0].FullName), "<qtpRep:LastUpdateTime.*?>$", "<qtpRep:LastUpdateTime>Friday, August 19, 2016 9:07:09 AM</qtpRep:LastUpdateTime>"));
+            File.WriteAllText(ngq[0].FullName, Regex.Replace(File.ReadAllText(ngq[0].FullName), "<qtpRep:LastUpdateTime.*?>(?=\r?$)", "<qtpRep:LastUpdateTime>Friday, August 19, 2016 9:07:09 AM</qtpRep:LastUpdateTime>", RegexOptions.Multiline));
             // Line 25 saves UTF-8 without a byte order mark; this re-save adds it.
             File.WriteAllText(ngq[0].FullName, File.ReadAllText(ngq[0].FullName, Encoding.UTF8), Encoding.UTF8);
             Console.Write("Converting " + ngq[0].ToString() + " from UTF16 to UTF8 and replacing datetime\n");
